@@ -8,7 +8,7 @@ namespace DollmasJuvenileResearch.Control
 {
     /// <summary>
     /// Finds the doll block in the game process and cuts it into records. The block address is
-    /// searched for once and then cached.
+    /// searched for once for each game process and then cached.
     /// </summary>
     public class DollsDataReader
     {
@@ -27,7 +27,13 @@ namespace DollmasJuvenileResearch.Control
             uint previousAddress = Properties.Settings.Default.PreviousStartAddress;
 
 
-            _procId = ProcessUtil.GetProcessId(ProcessName);
+            uint procId = ProcessUtil.GetProcessId(ProcessName);
+            if (procId != _procId)
+            {
+                // A restarted game holds its block elsewhere, so search again.
+                _activeDollsStartAddress = 0;
+            }
+            _procId = procId;
             if (_procId == 0)
             {
                 throw new Exceptions.DollmasJuvenileResearchException(Properties.Resources.E001_NoProcess);

@@ -501,7 +501,7 @@ namespace DollmasJuvenileResearch.Model
             if (rank < 156825L) return AbilityType.DD;
 
             if (rank < 194310L) return AbilityType.C;
-            if (rank < 244035L) return AbilityType.CC;
+            if (rank < 232050L) return AbilityType.CC;
             if (rank < 275910L) return AbilityType.B;
             if (rank < 325890L) return AbilityType.BB;
             if (rank < 375870L) return AbilityType.A;
