@@ -45,7 +45,7 @@ namespace DollmasJuvenileResearch.Model
         [MemoryPosition(StartIndex = 0x2CC, Length = 1 * 2)]
         public int StruggleRating { get; set; }
         [MemoryPosition(StartIndex = 0x2CE, Length = 1 * 2)]
-        public int SowrdRating { get; set; }
+        public int SwordRating { get; set; }
         [MemoryPosition(StartIndex = 0x2D0, Length = 1 * 2)]
         public int MagicRating { get; set; }
         [MemoryPosition(StartIndex = 0x2D2, Length = 1 * 2)]
