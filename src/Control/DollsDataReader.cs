@@ -87,9 +87,9 @@ namespace DollmasJuvenileResearch.Control
                 }
 
                 // 起点に近いものから処理する.ので、近いブロックが読みだせてたらそこからスタンバイ.
-                var halfFore = interval / 2;
-                var memFore = ProcessUtil.GetMemory(procId, address - halfFore, halfFore);
-                var memBack = ProcessUtil.GetMemory(procId, address, halfFore);
+                var halfInterval = interval / 2;
+                var memFore = ProcessUtil.GetMemory(procId, address - halfInterval, halfInterval);
+                var memBack = ProcessUtil.GetMemory(procId, address, halfInterval);
                 if (string.IsNullOrEmpty(memFore) && string.IsNullOrEmpty(memBack))
                 {
                     // 前後半がどちらも空なので、そのインターバルはスキップ.
@@ -102,9 +102,9 @@ namespace DollmasJuvenileResearch.Control
                 {
                     // The steps halve each pass. For an interval of 1000 they run 500, 250, 125,
                     // 62, 31, 15, 7, 3, 1, then truncate to 0 and go on as 1 until a read fails.
-                    var interval2 = (uint)(interval * Math.Pow(0.5, loop + 1));
+                    var halvedInterval = (uint)(interval * Math.Pow(0.5, loop + 1));
 
-                    var delta = interval2;
+                    var delta = halvedInterval;
                     if (delta == 0) delta = 1;
                     // The read spans from the candidate up to address, so a step is taken only
                     // when the whole range is readable.
@@ -115,7 +115,7 @@ namespace DollmasJuvenileResearch.Control
                     }
                     else
                     {
-                        if (interval2 == 0)
+                        if (halvedInterval == 0)
                         {
                             // intervalが0ということは終わったはずである.
                             break;
