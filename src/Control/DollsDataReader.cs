@@ -24,7 +24,6 @@ namespace DollmasJuvenileResearch.Control
             uint count = Properties.Settings.Default.ReadDollsCount;
             uint startAddress = Properties.Settings.Default.MemoryStartAddress;
             uint endAddress = Properties.Settings.Default.MemoryEndAddress;
-            uint previousAddress = Properties.Settings.Default.PreviousStartAddress;
 
 
             uint procId = ProcessUtil.GetProcessId(ProcessName);

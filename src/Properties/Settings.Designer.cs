@@ -88,16 +88,5 @@ namespace DollmasJuvenileResearch.Properties
                 return ((uint)(this["MemoryEndAddress"]));
             }
         }
-
-        [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
-        public uint PreviousStartAddress
-        {
-            get
-            {
-                return ((uint)(this["PreviousStartAddress"]));
-            }
-        }
     }
 }
